@@ -292,8 +292,9 @@ public class GameSetting : MonoBehaviour
     }
 
     /// <summary>
-    /// A null comb restores the base table. Otherwise the base recipes are applied, then the
-    /// level's recipes on top, so the level's combFrom wins for shared characters.
+    /// A null comb restores the base table, which no level changes. A level with its own recipes
+    /// builds its characters afresh from the base recipes, then the level's on top, so the level's
+    /// combFrom wins for shared characters.
     /// </summary>
     public void LoadLevelComb(GameLevelData levelData)
     {
@@ -302,6 +303,7 @@ public class GameSetting : MonoBehaviour
             _characters = _originalCharacters;
             return;
         }
+        _characters = new Dictionary<string, GameCharacter>();
         loadCharactersData(gameSettings.combs);
         loadCharactersData(levelData.comb, levelData.effects);
     }
