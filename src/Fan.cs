@@ -49,9 +49,9 @@ public class Fan : MonoBehaviour {
 
   void Update() {
     var startAngle = angle / 2;
-    // Spreads slats from angle/2 downwards in steps of angle divided by the slat count, so the
-    // last stops one step short of -angle/2.
-    var deltaAngle = -angle / bamboos.Length;
+    // Spreads slats from angle/2 down to -angle/2, in steps of angle divided by the gaps between
+    // slats.
+    var deltaAngle = -angle / (bamboos.Length - 1);
     for(var i = 0; i < bamboos.Length; i ++) {
       bamboos[i].localRotation = Quaternion.Euler(0, 0, startAngle + deltaAngle * i);
     }

@@ -35,12 +35,12 @@ public class LanguageManager : MonoBehaviour {
         {
             singleton = this;
         }
-        // With no saved value the language defaults to Simplified Chinese. A saved value must be a
-        // SystemLanguage name, or Enum.Parse throws.
+        // With no saved value the language follows the machine's, through GetPreferLanguage. A saved
+        // value must be a SystemLanguage name, or Enum.Parse throws.
         var lang = PlayerPrefs.GetString("language", "");
         if (String.IsNullOrEmpty(lang))
         {
-            _language = SystemLanguage.ChineseSimplified;
+            _language = GetPreferLanguage();
         }
         else {
             _language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), lang);

@@ -16,14 +16,16 @@ public class ShowInPlatform : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Applies the mobile flag once in Awake. targetComponent, when set, wins over target.
+	/// Applies the mobile flag on a mobile platform and the desktop flag elsewhere, once in Awake.
+	/// targetComponent, when set, wins over target.
 	/// </summary>
 	void Awake ()
 	{
+		var show = Application.isMobilePlatform ? mobile : desktop;
 		if (targetComponent) {
-			targetComponent.enabled = mobile;
+			targetComponent.enabled = show;
 		} else {
-			target.SetActive(mobile);
+			target.SetActive(show);
 		}
 	}
 }

@@ -57,9 +57,9 @@ namespace UnityEngine
         }
 
         /// <summary>An object that stays out of the scene, as a prefab asset does: only its copies run.</summary>
-        public static GameObject Prefab(string name)
+        public static GameObject Prefab(string name, params Type[] components)
         {
-            return new GameObject(name) { asset = true };
+            return new GameObject(name, components) { asset = true };
         }
 
         public static void AddClip(Animator animator, string state, float length, params (float time, string method)[] events)
