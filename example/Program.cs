@@ -21,6 +21,7 @@ public static class Program
         Player.AddScene(scene, GameSceneBuilder.Build);
         SceneManager.LoadScene(scene);
         Player.Step(GameSceneBuilder.FrameTime);
+        Player.Step(GameSceneBuilder.FrameTime);
         PrintScreen();
         string line;
         while ((line = Console.ReadLine()) != null)

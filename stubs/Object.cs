@@ -17,7 +17,7 @@ namespace UnityEngine
         static Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
         internal bool destroyed;
-        public virtual string name { get; set; }
+        public string name { get; set; }
 
         static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
         public static implicit operator bool(Object o) => Alive(o);
@@ -205,7 +205,6 @@ namespace UnityEngine
         internal bool awoken, started;
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public T GetComponent<T>()
         {
