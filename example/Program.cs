@@ -54,14 +54,19 @@ public static class Program
                 Player.Step(GameSceneBuilder.FrameTime);
                 break;
             case "wait":
-                for (float t = 0; t < Number(command[1]); t += GameSceneBuilder.FrameTime)
-                {
-                    Player.Step(GameSceneBuilder.FrameTime);
-                }
+                Wait(Number(command[1]));
                 break;
             default:
                 Console.WriteLine("unknown command: " + command[0]);
                 break;
+        }
+    }
+
+    public static void Wait(float seconds)
+    {
+        for (float t = 0; t < seconds; t += GameSceneBuilder.FrameTime)
+        {
+            Player.Step(GameSceneBuilder.FrameTime);
         }
     }
 

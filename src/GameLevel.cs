@@ -136,7 +136,7 @@ public class GameLevel : MonoBehaviour
         spawnWord = CreateWord(spawnColumn, spawnY, nextChar);
         nextChar = DrawChar();
         gameManager.nextWord.text = nextChar;
-        gameManager.nextWordPinyin.text = string.Join(" ", GameSetting.singleton.getCharacter(nextChar).pinyin);
+        gameManager.nextWordPinyin.text = GameSetting.singleton.getCharacter(nextChar).pinyinString;
     }
 
     WordObject CreateWord(int x, float y, string word)

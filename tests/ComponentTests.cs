@@ -170,11 +170,11 @@ public class ComponentTests
     Player.Step(Dt);
     GameSceneManager.Load(GameScene.Game);
     Assert.Equal(GameScene.Main, GameSceneManager.lastScene);
-    Play.Frames(0.1f);
+    Program.Wait(0.1f);
     Assert.True(shown.activeInHierarchy);
     GameSceneManager.Load(GameScene.Game);
     Assert.Equal((GameScene.Game, GameScene.Main), (GameSceneManager.lastScene, GameSceneManager.lastDifferentScene));
-    Play.Frames(0.1f);
+    Program.Wait(0.1f);
     Assert.False(shown.activeInHierarchy);
     Assert.Equal(new[] { true, false, false }, singletons.Select(s => (bool)s));
   }
@@ -224,7 +224,7 @@ public class ComponentTests
     batch.steps = new[] { Step(shows[0], 1), Step(shows[1], 2) };
     void Shown(float seconds, bool first)
     {
-      Play.Frames(seconds);
+      Program.Wait(seconds);
       Assert.Equal(new[] { first, !first }, shows.Select(s => s.activeInHierarchy));
     }
     batch.StepStart();
@@ -276,7 +276,7 @@ public class ComponentTests
     Assert.Same(pm.uiRoot, Object.FindObjectsOfType<Text>().Single().transform.parent.parent.parent);
     void Shown(float seconds, params string[] texts)
     {
-      Play.Frames(seconds);
+      Program.Wait(seconds);
       Assert.Equal(texts, Object.FindObjectsOfType<Text>().Select(t => t.text));
     }
     Shown(0.2f, "ni3");

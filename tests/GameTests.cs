@@ -23,13 +23,13 @@ public class GameTests
         Assert.Null(Play.Word(0, 0));
         Assert.Null(Play.Word(1, 0));
         Assert.Equal("木", Play.Word(2, 0));
-        Play.Frames(2);
+        Program.Wait(2);
         Assert.Equal("1", target.targetCountLabel.text);
         Assert.Equal("森", target.targetAvailableCharLabels[0].label.text);
         Play.Drop(4);
         Play.Drop(3);
         Assert.Equal(3, manager.gameLevel.score);
-        Play.Frames(2);
+        Program.Wait(2);
         Assert.Equal("0", target.targetCountLabel.text);
         Assert.Equal("LevelSucceed", manager.gameLevel.gameUI.animator.state);
         Assert.Equal(2, FileBasedPrefs.GetInt("unlockLevel", 0));

@@ -21,14 +21,6 @@ static class Play
         return dataPath;
     }
 
-    public static void Frames(float seconds)
-    {
-        for (float t = 0; t < seconds; t += GameSceneBuilder.FrameTime)
-        {
-            Player.Step(GameSceneBuilder.FrameTime);
-        }
-    }
-
     /// <summary>Loads the Game scene for a level, as the level list does, and waits out the opening.</summary>
     public static GameManager Game(int level, bool special = false, float opening = 3.2f)
     {
@@ -36,7 +28,7 @@ static class Play
         GameManager.isSpecial = special;
         Player.AddScene("Game", GameSceneBuilder.Build);
         SceneManager.LoadScene("Game");
-        Frames(opening);
+        Program.Wait(opening);
         return UnityEngine.Object.FindObjectsOfType<GameManager>().Single();
     }
 
