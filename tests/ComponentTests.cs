@@ -55,7 +55,7 @@ public class ComponentTests
     return t;
   }
 
-  [Fact] // Release inside clicks, also after a move inside; leaving first cancels.
+  [Fact] // Release inside clicks, also after a move inside, and eases back; leaving first cancels.
   public void ButtonClicks()
   {
     Play.Fresh();
@@ -65,8 +65,12 @@ public class ComponentTests
     var clicks = 0;
     button.onClick.AddListener(() => clicks++);
     Ptr(375, false); Tap();
-    Ptr(375, true); Ptr(410, true); Ptr(410, false);
-    Assert.Equal(2, clicks);
+    Ptr(375, true); Ptr(410, true);
+    Program.Wait(0.2f);
+    Assert.Equal(0.9f, go.transform.localScale.x);
+    Ptr(410, false);
+    Program.Wait(0.2f);
+    Assert.Equal((2, 1f), (clicks, go.transform.localScale.x));
     Ptr(375, true); Ptr(500, true); Ptr(375, true); Ptr(375, false);
     Assert.Equal(2, clicks);
   }
@@ -100,12 +104,15 @@ public class ComponentTests
   {
     Play.Fresh();
     var t = Toggle(Box(200));
+    var toggled = new List<bool>();
+    t.onToggle = toggled.Add;
     Tap();
     Assert.True(t.isOn && t.turnOnShow.activeInHierarchy);
     Ptr(375, true); Ptr(375, true, 700); Ptr(375, false, 700);
     Assert.False(t.isOn || t.turnOnShow.activeInHierarchy);
     Ptr(375, true); Ptr(400, true); Ptr(400, false);
     Assert.False(t.isOn || t.turnOnShow.activeInHierarchy);
+    Assert.Equal(new[] { true, false }, toggled);
   }
 
   [Fact] // On: full screen at the largest listed mode; off: fullScreen cleared.
@@ -169,11 +176,11 @@ public class ComponentTests
     SceneManager.LoadScene("Main");
     Player.Step(Dt);
     GameSceneManager.Load(GameScene.Game);
-    Assert.Equal(GameScene.Main, GameSceneManager.lastScene);
+    Assert.Equal((GameScene.Main, GameScene.Game), (GameSceneManager.lastScene, GameSceneManager.currentScene));
     Program.Wait(0.1f);
     Assert.True(shown.activeInHierarchy);
     GameSceneManager.Load(GameScene.Game);
-    Assert.Equal((GameScene.Game, GameScene.Main), (GameSceneManager.lastScene, GameSceneManager.lastDifferentScene));
+    Assert.Equal((GameScene.Game, GameScene.Main, GameScene.Game), (GameSceneManager.lastScene, GameSceneManager.lastDifferentScene, GameSceneManager.currentScene));
     Program.Wait(0.1f);
     Assert.False(shown.activeInHierarchy);
     Assert.Equal(new[] { true, false, false }, singletons.Select(s => (bool)s));
