@@ -279,16 +279,16 @@ public class GameManager : MonoBehaviour
             {
                 if (i == length - 4)
                 {
-                    str += arrNums[i - 1] == '0' ? "" : toT(arrNums[i - 1]);
+                    str += arrNums[i - 1] == '0' ? "" : toT(arrNums[i - 1] - '0');
                     str += "万";
                     continue;
                 }
-                if ((arrNums[i - 2] == '0' && arrNums[i - 1] == '0' || (arrNums[i - 1] == '0' && arrNums[length - 5] == '0' && arrNums[i] == '0')))
+                if ((i > 1 && arrNums[i - 2] == '0' && arrNums[i - 1] == '0' || (arrNums[i - 1] == '0' && arrNums[length - 5] == '0' && arrNums[i] == '0')))
                 {
                     str += "";
                     continue;
                 }
-                str += ((arrNums[i - 1] == '0' && arrNums[length - 5] != '0') || (arrNums[i] != '0' && arrNums[i - 1] == '0')) ? "零" : (toT(arrNums[i - 1]) + arrWeight[length - i - 4]);
+                str += ((arrNums[i - 1] == '0' && arrNums[length - 5] != '0') || (arrNums[i] != '0' && arrNums[i - 1] == '0')) ? "零" : (toT(arrNums[i - 1] - '0') + arrWeight[length - i - 4]);
                 continue;
             }
             else if ((arrNums[i - 1] == '0' && i == length) || (length > i && arrNums[i] == '0' && arrNums[i - 1] == '0'))

@@ -70,7 +70,7 @@ public class GameTarget : MonoBehaviour
 
 
     /// <summary>
-    /// Label callbacks here re-show the slot's current character rather than drawing a new one.
+    /// Label callbacks here re-show the slot's current character, or refill it once it is emptied.
     /// waitTime 1 makes updateTarget refresh the count a second later.
     /// </summary>
     public void ResetTarget(string words, int targetCount, int candidateCount)
@@ -90,7 +90,14 @@ public class GameTarget : MonoBehaviour
             int index = i;
             targetAvailableCharLabels[i].getNextTarget = () =>
             {
-                label.playShow(targetAvailableChars[index]);
+                if (targetAvailableChars[index] == null)
+                {
+                    UpdateTargetAt(index);
+                }
+                else
+                {
+                    label.playShow(targetAvailableChars[index]);
+                }
             };
         }
     }

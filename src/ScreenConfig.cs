@@ -19,9 +19,9 @@ public class ScreenConfig : MonoBehaviour
                 for (int i = 0; i < resolutions.Length; i++)
                 {
                     Resolution r = resolutions[i];
-                    // A listed mode replaces the pick when either of its sides is larger than the
-                    // current pick's.
-                    if (r.width > currentResolution.width || r.height > currentResolution.height)
+                    // A listed mode replaces the pick when its area is larger than the current
+                    // pick's.
+                    if (r.width * r.height > currentResolution.width * currentResolution.height)
                     {
                         currentResolution = r;
                     }

@@ -47,8 +47,10 @@ public class TutorialStepBatch : TutorialStep {
   }
   public override void StepEnd() {
     print("TutorialStepBatch.StepEnd");
-    // Needs at least one Update to have run after StepStart, since stepIndex is -1 until then.
-    steps[stepIndex].step.StepEnd();
+    // stepIndex is -1 until the first Update after StepStart has started a step.
+    if(stepIndex >= 0) {
+      steps[stepIndex].step.StepEnd();
+    }
     enabled = false;
     base.StepEnd();
   }

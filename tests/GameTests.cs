@@ -137,13 +137,16 @@ public class GameTests
     {
         Play.Fresh();
         var level = Play.Game(1).gameLevel;
-        level.gameTarget.ResetTarget("森", 2, 1);
+        level.gameTarget.ResetTarget("森林", 2, 1);
         level.SetWord(2, 0, "木", false);
         level.SetWord(4, 0, "木", false);
         level.SetWord(4, 1, "火", false);
         // 木 + 木 gives 林, no target, which with the other 木 gives 森.
         Play.Drop(3);
         Assert.Equal(1, level.gameTarget.targetCount);
+        // After a restart the fitted slot still draws the next target.
+        Program.Wait(2);
+        Assert.Equal("林", level.gameTarget.targetAvailableCharLabels[0].label.text);
         Assert.Null(Play.Word(2, 0));
         Assert.Null(Play.Word(3, 0));
         Assert.Equal("火", Play.Word(4, 0));
