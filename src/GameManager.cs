@@ -249,12 +249,12 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Digit 0 maps to an empty string. The index must be 0–9.
+    /// Digit 0 maps to an empty string. The digit must be 0–9.
     /// </summary>
-    static string toT(int numIndex)
+    static string ToChineseDigit(int digit)
     {
         string[] arrZh = new string[] { "", "一", "二", "三", "四", "五", "六", "七", "八", "九" };
-        return arrZh[numIndex];
+        return arrZh[digit];
     }
 
     /// <summary>
@@ -271,7 +271,7 @@ public class GameManager : MonoBehaviour
         // From 10 to 19 the leading 一 is dropped: 10 gives 十 and 15 gives 十五.
         if (num >= 10 && num < 20)
         {
-            return "十" + toT(num - 10);
+            return "十" + ToChineseDigit(num - 10);
         }
         for (int i = 1; i <= length; i++)
         {
@@ -279,7 +279,7 @@ public class GameManager : MonoBehaviour
             {
                 if (i == length - 4)
                 {
-                    str += arrNums[i - 1] == '0' ? "" : toT(arrNums[i - 1] - '0');
+                    str += arrNums[i - 1] == '0' ? "" : ToChineseDigit(arrNums[i - 1] - '0');
                     str += "万";
                     continue;
                 }
@@ -288,7 +288,7 @@ public class GameManager : MonoBehaviour
                     str += "";
                     continue;
                 }
-                str += ((arrNums[i - 1] == '0' && arrNums[length - 5] != '0') || (arrNums[i] != '0' && arrNums[i - 1] == '0')) ? "零" : (toT(arrNums[i - 1] - '0') + arrWeight[length - i - 4]);
+                str += ((arrNums[i - 1] == '0' && arrNums[length - 5] != '0') || (arrNums[i] != '0' && arrNums[i - 1] == '0')) ? "零" : (ToChineseDigit(arrNums[i - 1] - '0') + arrWeight[length - i - 4]);
                 continue;
             }
             else if ((arrNums[i - 1] == '0' && i == length) || (length > i && arrNums[i] == '0' && arrNums[i - 1] == '0'))
@@ -299,7 +299,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                str += arrNums[i - 1] == '0' ? "零" : (toT(int.Parse(arrNums[i - 1].ToString()))) + arrWeight[length - i];
+                str += arrNums[i - 1] == '0' ? "零" : (ToChineseDigit(int.Parse(arrNums[i - 1].ToString()))) + arrWeight[length - i];
             }
         }
         return str;

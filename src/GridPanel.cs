@@ -28,18 +28,18 @@ public class GridPanel : MonoBehaviour
 
     public void CreateBlockGrid(int x, int y)
     {
-        var girdObj = Instantiate(blockGridPrefab);
-        girdObj.gameObject.SetActive(true);
+        var gridObj = Instantiate(blockGridPrefab);
+        gridObj.gameObject.SetActive(true);
         // Setting parent keeps the world position, so localPosition must be set afterwards.
-        girdObj.transform.parent = root;
-        girdObj.transform.localPosition = new Vector2(x * girdSize, y * girdSize);
+        gridObj.transform.parent = root;
+        gridObj.transform.localPosition = new Vector2(x * girdSize, y * girdSize);
     }
 
     public void CreateGrid(int x, int y)
     {
-        var girdObj = Instantiate(gridPrefab);
-        girdObj.gameObject.SetActive(true);
-        girdObj.transform.parent = root;
-        girdObj.transform.localPosition = new Vector2(x * girdSize, y * girdSize);
+        var gridObj = Instantiate(gridPrefab);
+        gridObj.gameObject.SetActive(true);
+        gridObj.transform.parent = root;
+        gridObj.transform.localPosition = new Vector2(x * girdSize, y * girdSize);
     }
 }

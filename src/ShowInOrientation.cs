@@ -28,12 +28,12 @@ public class ShowInOrientation : MonoBehaviour
     }
 
     /// <summary>
-    /// Receives the portrait flag: true applies portrait, false applies landscape. targetComponent,
-    /// when set, wins over target.
+    /// True applies the portrait flag, false the landscape flag. targetComponent, when set, wins over
+    /// target.
     /// </summary>
-    void UpdateShow(bool isMobilePlatform)
+    void UpdateShow(bool isPortrait)
     {       
-        if (isMobilePlatform)
+        if (isPortrait)
         {
             if (targetComponent)
             {
