@@ -63,7 +63,7 @@ public class ColliderButton : MonoBehaviour {
             var currentPosition = (Vector2)Input.mousePosition;
             if(touchPosition != currentPosition) {
                 if(boxCollider2D) {
-                    if(boxCollider2D.OverlapPoint((Vector2)(UnityEngine.Camera.main.ScreenToWorldPoint(currentPosition)))) {
+                    if(boxCollider2D.OverlapPoint(UnityEngine.Camera.main.ScreenToWorldPoint(currentPosition))) {
                         touchPosition = currentPosition;
                     }
                     else {

@@ -299,7 +299,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                str += arrNums[i - 1] == '0' ? "零" : (ToChineseDigit(int.Parse(arrNums[i - 1].ToString()))) + arrWeight[length - i];
+                str += arrNums[i - 1] == '0' ? "零" : ToChineseDigit(arrNums[i - 1] - '0') + arrWeight[length - i];
             }
         }
         return str;

@@ -73,8 +73,7 @@ public class TargetText : MonoBehaviour {
   }
 
   void Update() {
-    var deltaTime = Time.deltaTime;
-    textFlyTimeRemain -= deltaTime;
+    textFlyTimeRemain -= Time.deltaTime;
     // Goes from 0 to 1 over the flight time; after it passes 1 the last frame samples slightly
     // beyond the end.
     var t = 1f - textFlyTimeRemain / (textFlyTime - textFitTime);
