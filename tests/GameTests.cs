@@ -4,7 +4,7 @@ using Steamworks;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game's jobs through the Game scene as the example program builds it.</summary>
+/// <summary>What the game does, through the Game scene as the example program builds it.</summary>
 public class GameTests
 {
     // Level 1 deals only 木; its targets are 林, then 森 in the one slot.
